@@ -122,3 +122,11 @@ public class WindowResizing : MonoBehaviour
         window.transform.position = newPos;
     }
 }
+
+public enum Sides
+{
+    Left,
+    Right,
+    Top,
+    Bottom
+}
