@@ -163,7 +163,7 @@ public class CameraController : MonoBehaviour
                 // Wheel sign is inverted so that scrolling maps onto the same ZoomIn and ZoomOut
                 // states as pinch.
                 SetZoomState(scroll.y * -1);
-                if (lastZoom < 0f && !playerCollider.enabled)
+                if (scroll.y < 0f && !playerCollider.enabled)
                 {
                     playerCollider.enabled = true;
                 }
