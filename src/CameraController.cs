@@ -321,6 +321,8 @@ public class CameraController : MonoBehaviour
 
     public void TeleportTo(Vector3 position)
     {
+        targetPosition = position;
+        rb.position = position;
     }
 
     /// <summary>

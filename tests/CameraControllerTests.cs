@@ -105,9 +105,7 @@ public class CameraControllerTests
         Assert.Equal(-0.04f, CameraPosition.x - x, 0.002f);
 
         // Touching a window's front: the contact stops the glide after one step.
-        var against = new Vector3(-25, 20, -0.9f);
-        Controller.targetPosition = against;
-        GameObject.Find("Player").transform.position = against;
+        Controller.TeleportTo(new Vector3(-25, 20, -0.9f));
         Example.Run("rdrag 200 0");
         Assert.InRange(CameraPosition.x, -35f, -34f);
     }
