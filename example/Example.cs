@@ -45,7 +45,7 @@ public static class Example
         player.AddComponent<BoxCollider>();
         player.AddComponent<CameraController>();
         player.AddComponent<TrackpadGestures>();
-        Camera mainCamera = Make("Main Camera", new Vector3(0, 20, -40), player, new Vector3(1, 1, 1), "MainCamera").AddComponent<Camera>();
+        Camera mainCamera = Make("Main Camera", player.transform.position, player, new Vector3(1, 1, 1), "MainCamera").AddComponent<Camera>();
 
         GameObject window1 = Make("Window1", new Vector3(-30, 20, 0), mainWorkspace, new Vector3(16, 9, 1));
         GameObject window2 = Make("Window2", new Vector3(30, 20, 0), mainWorkspace, new Vector3(12, 8, 1));
