@@ -25,4 +25,13 @@ public class PortalTextureSetup : MonoBehaviour
         portalCamera.targetTexture = new RenderTexture(Display.main.systemWidth, Display.main.systemHeight, 24);
         rendererPlane.materials[0].mainTexture = portalCamera.targetTexture;
     }
+
+    // The texture is not owned by the scene, so it is released with the portal.
+    void OnDestroy()
+    {
+        if (portalCamera != null && portalCamera.targetTexture != null)
+        {
+            portalCamera.targetTexture.Release();
+        }
+    }
 }

@@ -99,24 +99,26 @@ public class WindowResizing : MonoBehaviour
                 mod.x = -screenDelta.x / sizeModifier.x;
                 newScale.x = initialScale.x * (1 + mod.x);
                 // Shifts the centre by half the growth so the opposite edge stays fixed.
-                newPos.x = initialPos.x - ((ogSize.x / newScale.x / 2) * (newScale.x - initialScale.x));
+                newPos.x = initialPos.x - ((ogSize.x / window.transform.localScale.x / 2) * (newScale.x - initialScale.x));
                 break;
             case Sides.Right:
                 mod.x = screenDelta.x / sizeModifier.x;
                 newScale.x = initialScale.x * (1 + mod.x);
-                newPos.x = initialPos.x + ((ogSize.x / newScale.x / 2) * (newScale.x - initialScale.x));
+                newPos.x = initialPos.x + ((ogSize.x / window.transform.localScale.x / 2) * (newScale.x - initialScale.x));
                 break;
             case Sides.Top:
                 mod.y = screenDelta.y / sizeModifier.y;
                 newScale.y = initialScale.y * (1 + mod.y);
-                newPos.y = initialPos.y + ((ogSize.y / newScale.y / 2) * (newScale.y - initialScale.y));
+                newPos.y = initialPos.y + ((ogSize.y / window.transform.localScale.y / 2) * (newScale.y - initialScale.y));
                 break;
             case Sides.Bottom:
                 mod.y = -screenDelta.y / sizeModifier.y;
                 newScale.y = initialScale.y * (1 + mod.y);
-                newPos.y = initialPos.y - ((ogSize.y / newScale.y / 2) * (newScale.y - initialScale.y));
+                newPos.y = initialPos.y - ((ogSize.y / window.transform.localScale.y / 2) * (newScale.y - initialScale.y));
                 break;
         }
+        // A drag that reaches or passes the opposite edge keeps the last size.
+        if (newScale.x <= 0f || newScale.y <= 0f) return;
 
         window.transform.localScale = newScale;
         window.transform.position = newPos;

@@ -40,5 +40,10 @@ public class WindowTests
         Example.Run("ldrag 960 1000 990 1040"); // nothing
         Assert.Equal(scale, window.localScale);
         Assert.Equal(new Vector3(500, 1, 500), GameObject.Find("Floor").transform.localScale);
+
+        Transform other = GameObject.Find("Window2").transform;
+        Example.Run("ldrag 1560 540 1900 540"); // its left part, dragged past its right edge
+        Assert.InRange(other.localScale.x, 0.01f, 12f);
+        Assert.Equal(36f, other.position.x + other.localScale.x / 2, 0.01f);
     }
 }
