@@ -1,4 +1,3 @@
-using System.Timers;
 using System.Runtime.InteropServices;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -192,10 +191,10 @@ public class CameraController : MonoBehaviour
             {
                 // Pan deltas are scaled by panSpeed/10 along the camera's right and up axes; X is
                 // negated so the view follows the fingers.
-                Vector3 addedPanVelocity = (rb.position + (-deltaX)/10 * panSpeed * (mainCamera.transform.right) +
-                        deltaY * (panSpeed / 10) * (mainCamera.transform.up));
+                Vector3 panTarget = rb.position + (-deltaX)/10 * panSpeed * mainCamera.transform.right +
+                        deltaY * (panSpeed / 10) * mainCamera.transform.up;
 
-                targetPosition = GetFloorClamp(rb.position, addedPanVelocity);
+                targetPosition = GetFloorClamp(rb.position, panTarget);
 
             }
         }
@@ -283,7 +282,7 @@ public class CameraController : MonoBehaviour
         {
             if (hit.collider.CompareTag("Ground"))
             {
-                return new Vector3(hit.point.x, hit.point.y, hit.point.z);
+                return hit.point;
             }
             else
             {
