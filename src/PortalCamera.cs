@@ -13,7 +13,7 @@ public class PortalCamera : MonoBehaviour
     void Start()
     {
         Transform player = GameObject.FindGameObjectWithTag("Player").transform;
-        playerCamera = player.GetChild(0).transform;
+        playerCamera = player.GetChild(0);
     }
 
     // Update is called once per frame

@@ -87,7 +87,7 @@ public class PortalTeleporter : MonoBehaviour
 
     private void OnTriggerExit(Collider collider)
     {
-        if (collider.CompareTag(tag: "Player"))
+        if (collider.CompareTag("Player"))
         {
             playerIsOverlapping = false;
             if (cameraController.zoomState == ZoomState.ZoomOut)

@@ -10,7 +10,7 @@ public class PortalTextureSetup : MonoBehaviour
     {
         portalEntity = GetComponent<PortalEntity>();
         portalCamera = portalEntity.portalCamera;
-        rendererPlane = portalEntity.portalRenderer.GetComponent<MeshRenderer>();
+        rendererPlane = portalEntity.portalRenderer;
     }
 
     // Start is called once before the first execution of Update after the MonoBehaviour is created
