@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class InstantiateWindowController : MonoBehaviour
 {
-    private Vector3 lastInsntiatedPosition = new Vector3(0, 2000, 0);
+    private Vector3 lastInstantiatedPosition = new Vector3(0, ceilingIncrement, 0);
 
     public Camera mainCamera;
     public GameObject mainWorkspace;
