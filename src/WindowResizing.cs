@@ -77,42 +77,40 @@ public class WindowResizing : MonoBehaviour
 
     private void ResizeWindow(GameObject window)
     {
-        Vector3 delta = Input.mousePosition - startMousePos;
-
         Vector3 newScale = initialScale;
         Vector3 newPos = initialPos;
 
         Vector3 ogSize = window.GetComponent<Collider>().bounds.size;
         // World size at the starting scale, used to turn a world drag distance into a scale
         // fraction.
-        Vector3 sizeModifier = new Vector3(ogSize.x / window.transform.localScale.x * initialScale.x,
+        Vector3 startSize = new Vector3(ogSize.x / window.transform.localScale.x * initialScale.x,
                 ogSize.y / window.transform.localScale.y * initialScale.y,
                 0);
 
-        Vector3 screenDelta = GetMouseWorldOnPlane(window.transform.position.z) - dragStartPosition;
+        Vector3 worldDelta = GetMouseWorldOnPlane(window.transform.position.z) - dragStartPosition;
         Vector3 mod = Vector3.zero;
         switch (side)
         {
             case Sides.Left:
                 // Left and Bottom negate the delta so dragging outward grows the window; e.g. a
                 // 1-unit drag on a 4-unit width gives a 1.25× scale.
-                mod.x = -screenDelta.x / sizeModifier.x;
+                mod.x = -worldDelta.x / startSize.x;
                 newScale.x = initialScale.x * (1 + mod.x);
                 // Shifts the centre by half the growth so the opposite edge stays fixed.
                 newPos.x = initialPos.x - ((ogSize.x / window.transform.localScale.x / 2) * (newScale.x - initialScale.x));
                 break;
             case Sides.Right:
-                mod.x = screenDelta.x / sizeModifier.x;
+                mod.x = worldDelta.x / startSize.x;
                 newScale.x = initialScale.x * (1 + mod.x);
                 newPos.x = initialPos.x + ((ogSize.x / window.transform.localScale.x / 2) * (newScale.x - initialScale.x));
                 break;
             case Sides.Top:
-                mod.y = screenDelta.y / sizeModifier.y;
+                mod.y = worldDelta.y / startSize.y;
                 newScale.y = initialScale.y * (1 + mod.y);
                 newPos.y = initialPos.y + ((ogSize.y / window.transform.localScale.y / 2) * (newScale.y - initialScale.y));
                 break;
             case Sides.Bottom:
-                mod.y = -screenDelta.y / sizeModifier.y;
+                mod.y = -worldDelta.y / startSize.y;
                 newScale.y = initialScale.y * (1 + mod.y);
                 newPos.y = initialPos.y - ((ogSize.y / window.transform.localScale.y / 2) * (newScale.y - initialScale.y));
                 break;
